@@ -47,6 +47,7 @@ public class Level {
 	void Load (int index) {
 		GameObject.Scene.Clear ();
 		started.Clear ();
+		GUI.Drawn.Clear ();
 		Application.loadedLevel = index;
 		if (scene == "CarControl") {
 			Wheel = Obj ("SteeringWheel").AddComponent<CarControl> ();

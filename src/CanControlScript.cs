@@ -359,8 +359,8 @@ public class CanControlScript : MonoBehaviour {
 		
 		}
 
-		// Reverse toggles on every frame the button is held, not once per press.
-		if(Input.GetMouseButton(0) && ReverseT.HitTest(Input.mousePosition)  ){
+		// Reverse toggles once per press, on the frame the button goes down.
+		if(Input.GetMouseButtonDown(0) && ReverseT.HitTest(Input.mousePosition)  ){
 			Reverse = !Reverse;
 		}
 		FL.steerAngle = steerAngle;
@@ -371,9 +371,9 @@ public class CanControlScript : MonoBehaviour {
 		//Front left
 		FL_Transform.Rotate (FL.rpm / 60 * 360 * Time.deltaTime, 0, 0);
 		//Rear Left
-		RL_Transform.Rotate (RR.rpm / 60 * 360 * Time.deltaTime, 0, 0);
+		RL_Transform.Rotate (RL.rpm / 60 * 360 * Time.deltaTime, 0, 0);
 		//Rear Right
-		RR_Transform.Rotate (RL.rpm / 60 * 360 * Time.deltaTime, 0, 0);
+		RR_Transform.Rotate (RR.rpm / 60 * 360 * Time.deltaTime, 0, 0);
 		
 		// This overwrites the spin applied by the Rotate calls above and leaves only the steering
 		// yaw on the front wheel meshes.
@@ -596,7 +596,7 @@ public class CanControlScript : MonoBehaviour {
 			DoorClose = false;
 			BusStop1.renderer.material.mainTexture = BusStopT;
 			BusStop2.renderer.material.mainTexture = BusStopT;
-			ArrowEnd.SetActive(false);
+			ArrowEnd.SetActive(true);
 		}
 		
 	}
@@ -625,8 +625,8 @@ public class CanControlScript : MonoBehaviour {
 			GUI.DrawTexture(new Rect(0,0, Screen.width, Screen.height), GPBG);
 		
 
-			// This button clears the pause but leaves timeScale at 0.
 			if (GUI.Button (new Rect (Screen.width * 0.8f, Screen.height * 0.9f, Screen.width * 0.15f, Screen.height * 0.09f),string.Empty, skin.customStyles[6])) {
+				Time.timeScale = 1f;
 				GamePaused = false;
 				audio.mute = false;
 			}
