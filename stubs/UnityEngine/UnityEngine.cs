@@ -51,15 +51,10 @@ namespace UnityEngine {
 		public Component GetComponent (string type) => components.FirstOrDefault (c => c.GetType ().Name == type);
 		public T[] GetComponents<T> () => components.OfType<T> ().ToArray ();
 
+		string path => transform.parent == null ? name : transform.parent.gameObject.path + "/" + name;
+
 		// An active object named by the path's last part, whose parents bear the parts before it.
-		public static GameObject Find (string path) {
-			string[] parts = path.Split ('/');
-			return Scene.FirstOrDefault (g => g.activeInHierarchy && Enumerable.Range (0, parts.Length).All (i => {
-				Transform t = g.transform;
-				for (int up = 0; up < i && t != null; up++) t = t.parent;
-				return t != null && t.gameObject.name == parts[parts.Length - 1 - i];
-			}));
-		}
+		public static GameObject Find (string path) => Scene.FirstOrDefault (g => g.activeInHierarchy && (g.path == path || g.path.EndsWith ("/" + path)));
 	}
 
 	public class Transform : Component {
