@@ -183,7 +183,7 @@ public class CanControlScript : MonoBehaviour {
 			audio.pitch = 3f;
 		}
 
-		if(Input.GetKey(KeyCode.Escape)){
+		if(Input.GetKeyDown(KeyCode.Escape)){
 			GamePaused = true;
 			IsPauseAd = true;
 		}
@@ -201,8 +201,9 @@ public class CanControlScript : MonoBehaviour {
 		
 		Timertxt.text = mins.ToString("00") + ":" + secs.ToString("00") + ":" + frac.ToString("00");
 
-		// Game over starts at the sixth crash, since the test is Crashes > 5, not >= 5.
-		if ( GoalTimer < 0 || Crashes > 5){
+		// Game over starts at the sixth crash, since the test is Crashes > 5, not >= 5; the ad is
+		// asked for once, on the frame it starts.
+		if (!GameOver && (GoalTimer < 0 || Crashes > 5)){
 			GameOver = true;
 			IsGameOverAd = true;
 		}
@@ -231,7 +232,7 @@ public class CanControlScript : MonoBehaviour {
 		if(EndPessengers.activeInHierarchy == false){
 			MainCam.SetActive (true);
 			PessengerOutCam.SetActive (false);
-			if(pessengerDone){
+			if(pessengerDone && !LevelCompleted){
 				LevelCompleted = true;
 				IsLevelClearAd = true;
 
@@ -250,7 +251,7 @@ public class CanControlScript : MonoBehaviour {
 			if(EndPessengers.activeInHierarchy == false){
 				MainCam.SetActive (true);
 				PessengerOutCam.SetActive (false);
-				if(pessengerDone){
+				if(pessengerDone && !LevelCompleted){
 					LevelCompleted = true;
 					IsLevelClearAd = true;
 

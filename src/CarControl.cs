@@ -28,7 +28,7 @@ public class CarControl : MonoBehaviour {
 		// coordinates.
 		WheelPos = new Rect (Screen.width * 0.05f, Screen.height * 0.65f, wheelSize, wheelSize);
 		
-		WheelCenter = new Vector2 (WheelPos.x + WheelPos.width * 0.5f, WheelPos.y);
+		WheelCenter = WheelPos.center + DeltaPivot;
 		
 		
 	}
@@ -36,13 +36,13 @@ public class CarControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// The center uses the top edge of the rect, not its middle, and is recomputed each frame.
-		WheelCenter = new Vector2 (WheelPos.x + WheelPos.width * 0.5f, WheelPos.y);
+		// The center is the pivot the wheel is drawn rotated about (GUI coordinates), recomputed each frame.
+		WheelCenter = WheelPos.center + DeltaPivot;
 		
 		if (WheelTouched == true){
 			foreach( Touch touch in Input.touches ){
 				if (touch.fingerId == touchId){
-					FTouchPostion = touch.position;
+					FTouchPostion = new Vector2 (touch.position.x, Screen.height - touch.position.y);
 					if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 						WheelTouched = false;
 					}
@@ -51,8 +51,8 @@ public class CarControl : MonoBehaviour {
 			float newWheelAngle = Vector2.Angle(Vector2.up, FTouchPostion - WheelCenter);
 			if (Vector2.Distance(FTouchPostion,  WheelCenter) > 20f) {
 				if (FTouchPostion.x > WheelCenter.x) {
-					// The signs here are the reverse of CanControlScript, so the wheel turns the
-					// other way for the same drag.
+					// The touch is in GUI coordinates (y down), so the signs here are the reverse of
+					// CanControlScript's and the wheel turns the same way for the same drag.
 					wheelAngle = wheelAngle  - newWheelAngle + wheelTempAngle;
 				} else {
 					wheelAngle = wheelAngle + newWheelAngle - wheelTempAngle;
@@ -72,7 +72,7 @@ public class CarControl : MonoBehaviour {
 					if (WheelPos.Contains(new Vector2(touch.position.x ,Screen.height - touch.position.y))){
 						WheelTouched = true;
 						
-						wheelTempAngle = Vector2.Angle (Vector2.up, touch.position - WheelCenter);
+						wheelTempAngle = Vector2.Angle (Vector2.up, new Vector2 (touch.position.x, Screen.height - touch.position.y) - WheelCenter);
 						touchId = touch.fingerId;
 					}
 				}

@@ -166,7 +166,8 @@ public class LevelTests {
 		level.Play ("2");
 		Assert.True (Drawn ("LCBG"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("L1Completed"));
-		Assert.Contains ("interstitial shown", Said ());
+		level.Play ("3");
+		Assert.Single (Said ().Split ('\n'), line => line == "interstitial shown");
 		level.Play ("mouse:200:240");
 		Assert.Contains ("level load: 3", Said ());
 		level.Play ("enter:BusStopEnd");
@@ -217,8 +218,8 @@ public class LevelTests {
 	public void GameOverHidesTheButtonsAndOffersRestartOrTheMenu () {
 		Level level = Play ("1201");
 		Assert.False (level.Bus.Buttons.activeSelf);
-		level.Play ("");
-		Assert.Contains ("interstitial shown", Said ());
+		level.Play ("3");
+		Assert.Single (Said ().Split ('\n'), line => line == "interstitial shown");
 		level.Play ("mouse:300:240");
 		Assert.Contains ("level load: 2", Said ());
 		level.Play ("1201");
@@ -229,17 +230,18 @@ public class LevelTests {
 	[Fact]
 	public void CarControlWheelTurnsStopsAtItsMaximumAndSpringsBackWithItsPivot () {
 		var level = new Level ("CarControl");
-		level.Play ("touch:0:Began:164:100");
-		level.Play ("touch:0:Moved:15:312");
-		Assert.True (level.Wheel.wheelAngle < -80f);
+		// Clockwise around the wheel's pivot, which is at 165:43 on the screen.
+		level.Play ("touch:0:Began:164:73");
+		level.Play ("touch:0:Moved:195:43");
+		Assert.True (level.Wheel.wheelAngle > 80f);
 		Assert.Equal (level.Wheel.wheelAngle, WheelDrawnAt ("PivotT"));
-		foreach (string point in new[] { "164:462", "315:312", "166:162", "15:312", "164:462" }) {
+		foreach (string point in new[] { "166:13", "135:43", "164:73", "195:43", "166:13" }) {
 			level.Play ("touch:0:Moved:" + point);
 		}
-		Assert.Equal (-level.Wheel.MaxRotAngle, level.Wheel.wheelAngle);
-		level.Play ("touch:0:Ended:164:462");
+		Assert.Equal (level.Wheel.MaxRotAngle, level.Wheel.wheelAngle);
+		level.Play ("touch:0:Ended:166:13");
 		level.Play ("5");
-		Assert.Equal (-level.Wheel.MaxRotAngle + 5 * 20f, level.Wheel.wheelAngle, 3);
+		Assert.Equal (level.Wheel.MaxRotAngle - 5 * 20f, level.Wheel.wheelAngle, 3);
 		level.Play ("20");
 		level.Play ("touch:1:Began:400:300");
 		level.Play ("touch:1:Moved:500:100");
