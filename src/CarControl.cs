@@ -68,11 +68,11 @@ public class CarControl : MonoBehaviour {
 		}else{
 			foreach( Touch touch in Input.touches ){
 				if(touch.phase == TouchPhase.Began){
-					
-					if (WheelPos.Contains(new Vector2(touch.position.x ,Screen.height - touch.position.y))){
+					Vector2 guiTouchPos = new Vector2(touch.position.x ,Screen.height - touch.position.y);
+					if (WheelPos.Contains(guiTouchPos)){
 						WheelTouched = true;
 						
-						wheelTempAngle = Vector2.Angle (Vector2.up, new Vector2 (touch.position.x, Screen.height - touch.position.y) - WheelCenter);
+						wheelTempAngle = Vector2.Angle (Vector2.up, guiTouchPos - WheelCenter);
 						touchId = touch.fingerId;
 					}
 				}
