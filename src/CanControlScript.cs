@@ -105,15 +105,15 @@ public class CanControlScript : MonoBehaviour {
 
 	public int Stops = 1;
 
-	public PatrolMecScript PetrolScript;
-	public PatrolMecScript PetrolScript2;
-	public PatrolMecScript PetrolScript3;
-	public PatrolMecScript PetrolScript4;
+	public PatrolMecScript PatrolScript;
+	public PatrolMecScript PatrolScript2;
+	public PatrolMecScript PatrolScript3;
+	public PatrolMecScript PatrolScript4;
 
-	public PatrolMecScript PetrolScriptOut;
-	public PatrolMecScript PetrolScriptOut2;
-	public PatrolMecScript PetrolScriptOut3;
-	public PatrolMecScript PetrolScriptOut4;
+	public PatrolMecScript PatrolScriptOut;
+	public PatrolMecScript PatrolScriptOut2;
+	public PatrolMecScript PatrolScriptOut3;
+	public PatrolMecScript PatrolScriptOut4;
 
 
 	private bool GamePaused;
@@ -128,15 +128,15 @@ public class CanControlScript : MonoBehaviour {
 		interstitialAd = (AdmobVNTIS_Interstitial)GameObject.Find ("AdmobVNTISInterstitialObject").GetComponent ("AdmobVNTIS_Interstitial");
 		Time.timeScale = 1f;
 
-		PetrolScript = GameObject.Find ("PessengersIn/Audience").GetComponent<PatrolMecScript>();
-		PetrolScript2 = GameObject.Find ("PessengersIn/Audience 1").GetComponent<PatrolMecScript>();
-		PetrolScript3 = GameObject.Find ("PessengersIn/Audience 2").GetComponent<PatrolMecScript>();
-		PetrolScript4 = GameObject.Find ("PessengersIn/Audience 5").GetComponent<PatrolMecScript>();
+		PatrolScript = GameObject.Find ("PessengersIn/Audience").GetComponent<PatrolMecScript>();
+		PatrolScript2 = GameObject.Find ("PessengersIn/Audience 1").GetComponent<PatrolMecScript>();
+		PatrolScript3 = GameObject.Find ("PessengersIn/Audience 2").GetComponent<PatrolMecScript>();
+		PatrolScript4 = GameObject.Find ("PessengersIn/Audience 5").GetComponent<PatrolMecScript>();
 		 
-		PetrolScriptOut = GameObject.Find ("PessengersOut/Audience").GetComponent<PatrolMecScript>();
-		PetrolScriptOut2 = GameObject.Find ("PessengersOut/Audience 1").GetComponent<PatrolMecScript>();
-		PetrolScriptOut3 = GameObject.Find ("PessengersOut/Audience 2").GetComponent<PatrolMecScript>();
-		PetrolScriptOut4 = GameObject.Find ("PessengersOut/Audience 5").GetComponent<PatrolMecScript>();
+		PatrolScriptOut = GameObject.Find ("PessengersOut/Audience").GetComponent<PatrolMecScript>();
+		PatrolScriptOut2 = GameObject.Find ("PessengersOut/Audience 1").GetComponent<PatrolMecScript>();
+		PatrolScriptOut3 = GameObject.Find ("PessengersOut/Audience 2").GetComponent<PatrolMecScript>();
+		PatrolScriptOut4 = GameObject.Find ("PessengersOut/Audience 5").GetComponent<PatrolMecScript>();
 
 
 
@@ -270,10 +270,10 @@ public class CanControlScript : MonoBehaviour {
 		if(Input.GetKey(KeyCode.A)){
 		MainCam.SetActive (false);
 		PessengerCam.SetActive (true);
-			PetrolScript.enabled = true;
-			PetrolScript2.enabled = true;
-			PetrolScript3.enabled = true;
-			PetrolScript4.enabled = true;
+			PatrolScript.enabled = true;
+			PatrolScript2.enabled = true;
+			PatrolScript3.enabled = true;
+			PatrolScript4.enabled = true;
 
 		}
 
@@ -281,10 +281,10 @@ public class CanControlScript : MonoBehaviour {
 			PessengersOut.SetActive(true);
 			MainCam.SetActive (false);
 			PessengerOutCam.SetActive (true);
-			PetrolScriptOut.enabled = true;
-			PetrolScriptOut2.enabled = true;
-			PetrolScriptOut3.enabled = true;
-			PetrolScriptOut4.enabled = true;
+			PatrolScriptOut.enabled = true;
+			PatrolScriptOut2.enabled = true;
+			PatrolScriptOut3.enabled = true;
+			PatrolScriptOut4.enabled = true;
 			TakeOffPessenger = true;
 			pessengerDone = true;
 		}
@@ -404,10 +404,10 @@ public class CanControlScript : MonoBehaviour {
 				DisableButtons = true;
 				MainCam.SetActive (false);
 				PessengerCam.SetActive (true);
-				PetrolScript.enabled = true;
-				PetrolScript2.enabled = true;
-				PetrolScript3.enabled = true;
-				PetrolScript4.enabled = true;
+				PatrolScript.enabled = true;
+				PatrolScript2.enabled = true;
+				PatrolScript3.enabled = true;
+				PatrolScript4.enabled = true;
 
 				Nav1.SetActive (false);
 				Nav2.SetActive (true);
@@ -419,10 +419,10 @@ public class CanControlScript : MonoBehaviour {
 				PessengersOut.SetActive(true);
 				MainCam.SetActive (false);
 				PessengerOutCam.SetActive (true);
-				PetrolScriptOut.enabled = true;
-				PetrolScriptOut2.enabled = true;
-				PetrolScriptOut3.enabled = true;
-				PetrolScriptOut4.enabled = true;
+				PatrolScriptOut.enabled = true;
+				PatrolScriptOut2.enabled = true;
+				PatrolScriptOut3.enabled = true;
+				PatrolScriptOut4.enabled = true;
 
 				pessengerDone = true;
 				

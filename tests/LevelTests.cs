@@ -37,7 +37,7 @@ public class LevelTests {
 		bus.IsPauseAd = true;
 		level.Play ("");
 		Assert.Contains ("interstitial shown", Said ());
-		PatrolMecScript[] walks = { bus.PetrolScript, bus.PetrolScript2, bus.PetrolScript3, bus.PetrolScript4, bus.PetrolScriptOut, bus.PetrolScriptOut2, bus.PetrolScriptOut3, bus.PetrolScriptOut4 };
+		PatrolMecScript[] walks = { bus.PatrolScript, bus.PatrolScript2, bus.PatrolScript3, bus.PatrolScript4, bus.PatrolScriptOut, bus.PatrolScriptOut2, bus.PatrolScriptOut3, bus.PatrolScriptOut4 };
 		Assert.Equal (8, walks.Where (w => w != null).Distinct ().Count ());
 		Assert.False (bus.PessengersOut.activeSelf);
 		Assert.False (bus.Nav2.activeSelf);
@@ -134,16 +134,16 @@ public class LevelTests {
 		Level level = Play ("touch:0:Began:420:60");
 		CanControlScript bus = level.Bus;
 		Assert.False (bus.PessengerCam.activeSelf);
-		Assert.False (bus.PetrolScript.enabled);
+		Assert.False (bus.PatrolScript.enabled);
 		level.Play ("enter:BusStop");
 		level.Play ("touch:0:Began:420:60");
 		Assert.True (bus.PessengerCam.activeSelf);
 		Assert.False (bus.MainCam.activeSelf);
-		Assert.All (new[] { bus.PetrolScript, bus.PetrolScript2, bus.PetrolScript3, bus.PetrolScript4 }, walk => Assert.True (walk.enabled));
+		Assert.All (new[] { bus.PatrolScript, bus.PatrolScript2, bus.PatrolScript3, bus.PatrolScript4 }, walk => Assert.True (walk.enabled));
 		level.Play ("touch:0:Stationary:740:60");
 		Assert.Equal (0f, bus.FL.motorTorque);
 		level.Play ("18");
-		Assert.False (bus.PetrolScript.gameObject.activeSelf);
+		Assert.False (bus.PatrolScript.gameObject.activeSelf);
 		Assert.True (bus.Pessengers.activeSelf);
 		level.Play ("1");
 		Assert.False (bus.Pessengers.activeSelf);
